@@ -11,6 +11,7 @@ public class MusicPlayer : MonoBehaviour {
 	private static AudioListener audio_listener;
 	private static AudioSource music_audio;
 	private static AudioSource sound_audio;
+	private static MusicPlayer coroutine_host;
 	private static bool _music_on;
 	private static bool _sound_on;
 	
@@ -28,6 +29,7 @@ public class MusicPlayer : MonoBehaviour {
 		if(audio_listener == null) audio_listener = CreateAudioListener();
 		if(music_audio == null) music_audio = CreateAudioSource("MusicAudio");
 		if(sound_audio == null) sound_audio = CreateAudioSource("SoundAudio");
+		if(coroutine_host == null) coroutine_host = sound_audio.gameObject.AddComponent<MusicPlayer>();
 	}
 	
 	public static bool MusicOn{
@@ -115,6 +117,7 @@ public class MusicPlayer : MonoBehaviour {
 
 	public static void PlaySound(AudioClip clip, int play_count, float duration){
 		if(SoundOn){
+			coroutine_host.StartCoroutine(_PlaySound(clip, play_count, duration));
 		}
 	}
 
