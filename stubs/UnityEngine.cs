@@ -338,13 +338,21 @@ namespace UnityEngine {
 
 	/// <summary>
 	/// Plays nothing: Play prints the source's and the clip's names, and the clip counts as playing
-	/// until Stop.
+	/// until Stop or another clip.
 	/// </summary>
 	public class AudioSource : Component {
-		public AudioClip clip;
+		private AudioClip playing;
 		public bool loop;
 
 		public bool isPlaying { get; private set; }
+
+		/// <summary>
+		/// Setting it stops what plays.
+		/// </summary>
+		public AudioClip clip {
+			get { return playing; }
+			set { playing = value; isPlaying = false; }
+		}
 
 		public void Play() {
 			isPlaying = clip != null;
