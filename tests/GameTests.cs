@@ -166,8 +166,12 @@ public class GameTests {
 		Table t = new Table();
 		t.Begin("player2Btn", "h3", new[] { UserHand, new[] { "hk", "sk", "ck", "dk", "dj", "sj", "hj" } });
 		t.Do("touch -1.5 0");
-		t.WaitUntil(() => t.Game.player3.CardCnt == 2 && t.OnScreen("oneCardBtn"));
-		t.Do("click oneCardBtn", "wait 3");
+		t.WaitUntil(() => t.Top == "dj" && !t.OnScreen("oneCardBtn"));
+		t.WaitUntil(() => t.OnScreen("oneCardBtn"));
+		t.Do("click oneCardBtn");
+		t.WaitUntil(() => t.Top == "sj");
+		Assert.Equal(1, t.Game.player3.CardCnt);
+		t.Do("wait 1.5");
 		Assert.Equal(2, t.Game.player3.CardCnt);
 	}
 
