@@ -6,7 +6,7 @@ public class Gesture {
 	public Vector2 position;
 }
 
-public class EasyTouch : MonoBehaviour {
+public static class EasyTouch {
 	public static event Action<Gesture> On_TouchStart;
 	public static event Action<Gesture> On_TouchDown;
 	public static event Action<Gesture> On_TouchUp;

@@ -43,8 +43,7 @@ public class GameTests {
 		Table t = new Table();
 		t.Begin("player2Btn", "h3", new[] { UserHand, ComHand });
 		Vector3 home = t.Card("c9").transform.position;
-		EasyTouch.TouchStart(new Vector2(home.x - 0.4f, -6f));
-		EasyTouch.TouchDown(new Vector2(1.5f, 0f));
+		t.Hold("c9");
 		Assert.True(t.OnScreen("DropZoneRed"));
 		EasyTouch.TouchUp(new Vector2(1.5f, 0f));
 		Assert.Equal(home.x, t.Card("c9").transform.position.x);
@@ -53,9 +52,7 @@ public class GameTests {
 		t.Play("h4", "0 -3");
 		t.Do("wait 0.5");
 		Assert.Equal(7, t.Game.player1.CardCnt);
-		Vector3 h4 = t.Card("h4").transform.position;
-		EasyTouch.TouchStart(new Vector2(h4.x - 0.4f, -6f));
-		EasyTouch.TouchDown(new Vector2(1.5f, 0f));
+		t.Hold("h4");
 		Assert.True(t.OnScreen("DropZoneGreen"));
 		EasyTouch.TouchUp(new Vector2(1.5f, 0f));
 		t.NextTurnOf(t.Game.player3);

@@ -91,6 +91,15 @@ public class Table {
 	}
 
 	/// <summary>
+	/// Presses the user's card at its visible left edge and moves it over the pile, without
+	/// letting go.
+	/// </summary>
+	public void Hold(string card) {
+		EasyTouch.TouchStart(new Vector2(Card(card).transform.position.x - 0.4f, -6f));
+		EasyTouch.TouchDown(new Vector2(1.5f, 0f));
+	}
+
+	/// <summary>
 	/// Drags the user's card from its visible left edge to the point (the pile by default).
 	/// </summary>
 	public void Play(string card, string to = "1.5 0") {
