@@ -19,7 +19,7 @@ public class CardStack : MonoBehaviour {
 	private string targetCardShape;
 	private string targetCardNum;
 	
-	private bool isColorBlinkAnimDone;
+	private int colorBlinkCount;
 	
 	public void Init() {
 		cardList = new List<string[]>();
@@ -60,9 +60,9 @@ public class CardStack : MonoBehaviour {
 	}
 	
 	public IEnumerator _ShowColorCard(string color) {
-		// Setting this true stops any blink loop that is still running, so starting a new colour
-		// or "off" ends the old blink.
-		isColorBlinkAnimDone = true;
+		// Counting up stops any blink loop that is still running, so starting a new colour or "off"
+		// ends the old blink.
+		++colorBlinkCount;
 		
 		if (color == "off") {
 			redCardImg.SetActive(false);
@@ -83,8 +83,8 @@ public class CardStack : MonoBehaviour {
 	private IEnumerator _PlayColorCardBlink(string color) {
 		bool show = true;
 		
-		isColorBlinkAnimDone = false;
-		while (!isColorBlinkAnimDone) {
+		int blink = colorBlinkCount;
+		while (blink == colorBlinkCount) {
 			if (color == "red") {
 				redCardImg.SetActive(show);
 			} else if (color == "yellow") {
