@@ -86,13 +86,13 @@ public class UserPlayer : Player {
 	protected override void InitView(){
 		base.InitView();
 
-		ShowOneCardButton("off");
+		ShowOneCardButton("hide");
 		ShowColorDropZone("off");
 	}
 
 	public override void ShowGameUI(){
 		base.ShowGameUI();
-		ShowOneCardButton("on");
+		ShowOneCardButton("show");
 	}
 
 	public override void DoAction(int offenseScore){
@@ -275,8 +275,7 @@ public class UserPlayer : Player {
 
 	//OneCard
 	public void ShowOneCardButton(string color){
-		// Only "hide", "show", "red" and "disable" change anything; other strings such as "on" and
-		// "off" are ignored.
+		// Only "hide", "show", "red" and "disable" change anything; other strings are ignored.
 		if(color == "hide"){
 			oneCardBtn.gameObject.SetActive(false);
 			oneCardBtnClickedImg.SetActive(false);

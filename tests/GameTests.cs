@@ -23,7 +23,9 @@ public class GameTests {
 	[InlineData("player4Btn", 4, 5)]
 	public void NewGame_DealsTheHands_TurnsUpACard_ShowsTheAd_AndTheUserPlaysFirst(string button, int players, int cards) {
 		Table t = new Table();
-		t.Do("click " + button, "wait 5");
+		t.Do("click " + button, "wait 0.5");
+		Assert.True(t.OnScreen("oneCardBtn"));
+		t.Do("wait 4.5");
 		Player[] seats = players == 2 ? new[] { t.Game.player1, t.Game.player3 }
 			: new[] { t.Game.player1, t.Game.player2, t.Game.player3, t.Game.player4 };
 		Assert.All(seats, p => Assert.Equal(cards, p.CardCnt));
