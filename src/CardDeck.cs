@@ -20,13 +20,13 @@ public class CardDeck : MonoBehaviour {
 	private List<string[]> cardList = new List<string[]>(); // joker, spade, diamond, club, heart
 
 	public void Init() {
-		// Two jokers plus 4 shapes times 12 numbers gives 50 cards, which matches the divisor of
-		// 50 used for stackGapH.
+		// Two jokers plus 4 shapes times 13 numbers gives 54 cards, which matches the divisor of
+		// 54 used for stackGapH.
 		cardList.Add(new string[] {"joker", "1"});
 		cardList.Add(new string[] {"joker", "2"});
 		
 		string[] shape = new string[] {"c", "s", "h", "d"};
-		string[] num = new string[] {"a", "2", "3", "4", "5", "6", "7", "8", "9", "j", "q", "k"};
+		string[] num = new string[] {"a", "2", "3", "4", "5", "6", "7", "8", "9", "10", "j", "q", "k"};
 		for (int i = 0; i < shape.Length; ++i) {
 			for (int n = 0; n < num.Length; ++n) {
 				cardList.Add(new string[] {shape[i], num[n]});
@@ -36,8 +36,8 @@ public class CardDeck : MonoBehaviour {
 		ShuffleCards();
 		
 		cardH = cardImg.GetComponent<Renderer>().bounds.size.y;
-		// One fiftieth of the stack image height per card, so a full 50-card pile fills the image.
-		stackGapH = stackImg.GetComponent<Renderer>().bounds.size.y / 50;
+		// One fifty-fourth of the stack image height per card, so a full 54-card pile fills the image.
+		stackGapH = stackImg.GetComponent<Renderer>().bounds.size.y / 54;
 		stackMinY = stackImg.GetComponent<Renderer>().bounds.min.y;
 		
 		RefreshDeckView();

@@ -25,7 +25,7 @@ public class CardStack : MonoBehaviour {
 		cardList = new List<string[]>();
 		
 		cardH = topCardImg.GetComponent<Renderer>().bounds.size.y;
-		// Divides by 54 here, not by the 50 used in the deck.
+		// Divides by 54, as the deck does.
 		stackGapH = stackImg.GetComponent<Renderer>().bounds.size.y / 54;
 		stackMinY = stackImg.GetComponent<Renderer>().bounds.min.y;
 		

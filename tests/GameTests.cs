@@ -8,10 +8,10 @@ public class GameTests {
 	private static readonly string[] ComHand = { "s9", "s8", "s6", "d6", "d5", "s5", "c7" };
 
 	[Fact]
-	public void Start_ShowsTheMainPage_OverAShuffledDeckOf50_AndLoadsTheAd() {
+	public void Start_ShowsTheMainPage_OverAShuffledDeckOf54_AndLoadsTheAd() {
 		Table t = new Table();
 		Assert.True(t.OnScreen("player2Btn") && t.OnScreen("player3Btn") && t.OnScreen("player4Btn") && t.OnScreen("moreBtn"));
-		Assert.Equal(50, t.Deck.Select(c => c[0] + c[1]).Distinct().Count());
+		Assert.Equal(54, t.Deck.Select(c => c[0] + c[1]).Distinct().Count());
 		Assert.NotEqual("joker1 joker2 ca c2", string.Join(" ", t.Deck.Take(4).Select(c => c[0] + c[1])));
 		Assert.False(t.OnScreen("StackTopCard"));
 		Assert.Equal("Player4", t.Game.player4.nicknameTextMesh.shownText);
@@ -29,7 +29,7 @@ public class GameTests {
 		Player[] seats = players == 2 ? new[] { t.Game.player1, t.Game.player3 }
 			: new[] { t.Game.player1, t.Game.player2, t.Game.player3, t.Game.player4 };
 		Assert.All(seats, p => Assert.Equal(cards, p.CardCnt));
-		Assert.Equal(50 - players * cards - 1, t.Deck.Count);
+		Assert.Equal(54 - players * cards - 1, t.Deck.Count);
 		Assert.True(t.OnScreen("StackTopCard"));
 		Assert.False(t.OnScreen("MainPage"));
 		Assert.True(t.Game.player1.dockImgActived.activeSelf);
