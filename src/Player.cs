@@ -143,7 +143,7 @@ public abstract class Player : MonoBehaviour {
 			img.ShowBack();
 			MusicPlayer.PlaySound("add");
 			//背景のボーダー水平にプレイヤーカードが整列しているので、z軸と同時に-0.1ずつずらす事でエッジがはみ出さない様に表示する
-			iTween.MoveTo(img.gameObject, iTween.Hash("position", new Vector3(pos.x + i * 0.1f, pos.y, -5 - i*0.1f), "time", time));
+			iTween.MoveTo(img.gameObject, iTween.Hash("position", new Vector3(pos.x + i * 0.1f, pos.y, GameInfo.ZINDEX_OF_CARD_ANIMATIONING - i*0.1f), "time", time));
 			yield return new WaitForSeconds(time);
 		}
 		//カードが渡され利き手の手札に吸い込まれるまでの時間
@@ -161,7 +161,7 @@ public abstract class Player : MonoBehaviour {
 		img.ShowFace();
 		float time = 1f;
 		Vector3 pos = cardStackPosIndicator.transform.position;
-		pos.z = -5f;
+		pos.z = GameInfo.ZINDEX_OF_CARD_ANIMATIONING;
 		img.gameObject.SetActive(true);
 		MusicPlayer.PlaySound("submit");
 		iTween.MoveTo(img.gameObject, pos, time);

@@ -140,9 +140,9 @@ public class UserPlayer : Player {
 		}
 		if(selCardImg != null){
 			touch = Camera.main.ScreenToWorldPoint(gesture.position);
-			// Keeps the grab offset so the card does not jump to the finger; z -8 lifts it above
-			// the hand at -1 and below.
-			selCardImg.gameObject.SetPos(touch.x + deltaTouch.x, touch.y + deltaTouch.y, -8);
+			// Keeps the grab offset so the card does not jump to the finger; the UI's z lifts it
+			// above the hand.
+			selCardImg.gameObject.SetPos(touch.x + deltaTouch.x, touch.y + deltaTouch.y, GameInfo.ZINDEX_OF_UI);
 			if(IsDropZone(touch)){
 				if(IsSubmitableCard(selCardImg.card))
 					ShowColorDropZone("green");
@@ -254,10 +254,10 @@ public class UserPlayer : Player {
 				holdingCardImgList[i].gameObject.SetActive(true);
 				holdingCardImgList[i].ShowFace();
 				// Later cards sit closer to the camera so each overlaps the one before.
-				holdingCardImgList[i].gameObject.SetPosZ(-1 - i*0.1f);
+				holdingCardImgList[i].gameObject.SetPosZ(GameInfo.ZINDEX_OF_CARDS_OF_DOCK - i*0.1f);
 				Vector3 pos = new Vector3(minX + cardSpace*Mathf.Cos(cardAngle*Mathf.PI/180f)*i,
 				                          minY + cardSpace*Mathf.Sin(cardAngle*Mathf.PI/180f)*i,
-				                          -1 - i*0.1f);
+				                          GameInfo.ZINDEX_OF_CARDS_OF_DOCK - i*0.1f);
 				iTween.MoveTo(holdingCardImgList[i].gameObject, pos, time);
 			}
 			yield return null;
