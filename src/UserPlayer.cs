@@ -233,9 +233,7 @@ public class UserPlayer : Player {
 
 	public override IEnumerator _RefreshDockView(){
 		if(CardCnt > 0){
-			float customTime = 0.5f;
-			float time = 1;
-			if(customTime > 0) time = customTime;
+			float time = 0.5f;
 			float slope = 0;
 			if(dockW / CardCnt >= cardW){
 				cardSpace = cardW;
